@@ -1,7 +1,8 @@
 // Stand-in for the Outlook item store of a handheld device, which these machines lack.
 // It does the store's work on a plain file: the path in POOM_STORE, else poom.txt; no file is
 // an empty store. One item a line, fields split by a tab: FolderCalendar, subject, location,
-// start; or FolderTasks, subject, start date. Dates are written yyyy-MM-dd HH:mm or yyyy-MM-dd.
+// start; or FolderTasks, subject, start date (a time is dropped). Dates are written
+// yyyy-MM-dd HH:mm or yyyy-MM-dd.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -79,19 +80,25 @@ namespace POOM
 			this.items = items;
 		}
 
-		// Takes a restriction written "[Field]=value" and keeps the items whose field equals the
-		// value; a date field matches a date, parsed in the current culture, on the same day.
+		// Takes a restriction of terms "[Field]op value" joined by " AND ", op made of <, > and =,
+		// and keeps the items that meet every term; a date field is compared, time and all, with
+		// a date parsed in the current culture.
 		public OutlookItemCollection RestrictItems(string restriction)
 		{
-			int eq = restriction.IndexOf('=');
-			string field = restriction.Substring(0, eq).Trim('[', ']');
-			string value = restriction.Substring(eq + 1);
+			string[] terms = restriction.Split(new string[] { " AND " }, StringSplitOptions.None);
 			return new OutlookItemCollection(items.FindAll(delegate(OutlookItem item)
 			{
-				object v = item.Field(field);
-				if(v is DateTime)
-					return ((DateTime)v).Date == DateTime.Parse(value, CultureInfo.CurrentCulture).Date;
-				return value.Equals(v);
+				foreach(string term in terms)
+				{
+					int close = term.IndexOf(']');
+					string value = term.Substring(close + 1).TrimStart('<', '>', '=');
+					string op = term.Substring(close + 1, term.Length - close - 1 - value.Length);
+					object v = item.Field(term.Substring(0, close).Trim('['));
+					int c = ((IComparable)v).CompareTo(v is DateTime ? DateTime.Parse(value, CultureInfo.CurrentCulture) : (object)value);
+					if(!(op.Contains("<") && c < 0 || op.Contains(">") && c > 0 || op.Contains("=") && c == 0))
+						return false;
+				}
+				return true;
 			}));
 		}
 
@@ -174,10 +181,11 @@ namespace POOM
 		public readonly string Subject;
 		public readonly DateTime Start;
 
+		// A task's start is a date: the store drops its time.
 		internal Task(string subject, DateTime start)
 		{
 			Subject = subject;
-			Start = start;
+			Start = start.Date;
 		}
 
 		internal override object Field(string name)

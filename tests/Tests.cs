@@ -23,6 +23,7 @@ class Tests
 			Store("FolderCalendar\tLunch\tCafe\t" + Day(today.AddHours(12)),
 				"FolderCalendar\tStandup\tRoom 1\t" + Day(today.AddHours(9)),
 				"FolderCalendar\tOld\tCafe\t" + Day(today.AddDays(-1).AddHours(9)),
+				"FolderCalendar\tNext\tCafe\t" + Day(today.AddDays(1)),
 				"FolderTasks\tTask\t" + Day(today));
 			Click(form, "btnAppointments");
 			Check("appointments today, by start",
@@ -33,7 +34,7 @@ class Tests
 				"FolderTasks\tLater\t" + Day(today.AddDays(1)),
 				"FolderCalendar\tLunch\tCafe\t" + Day(today));
 			Click(form, "btnTasks");
-			Check("tasks today, by subject", "Call (" + today.AddHours(8) + ")|Write (" + today + ")", Items(list));
+			Check("tasks today, by subject", "Call (" + today + ")|Write (" + today + ")", Items(list));
 
 			Store("FolderTasks\tLater\t" + Day(today.AddDays(1)));
 			Click(form, "btnTasks");
