@@ -108,8 +108,9 @@ namespace TestManagedPOOM
 					// Format "d" gives the current culture's short date, so the filter text
 					// follows the device's regional settings.
 					// Start holds a time of day, so today runs from today's midnight up to tomorrow's.
-					string today = DateTime.Now.ToString("d");
-					string tomorrow = DateTime.Now.AddDays(1).ToString("d");
+					DateTime now = DateTime.Now;
+					string today = now.ToString("d");
+					string tomorrow = now.AddDays(1).ToString("d");
 					using(OutlookItemCollection items = folder.RestrictItems(string.Format("[Start]>={0} AND [Start]<{1}", today, tomorrow)))
 					{
 						int count = items.Count;
