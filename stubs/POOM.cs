@@ -85,21 +85,21 @@ namespace POOM
 		// a date parsed in the current culture.
 		public OutlookItemCollection RestrictItems(string restriction)
 		{
-			string[] terms = restriction.Split(new string[] { " AND " }, StringSplitOptions.None);
-			return new OutlookItemCollection(items.FindAll(delegate(OutlookItem item)
+			List<OutlookItem> kept = items;
+			foreach(string term in restriction.Split(new string[] { " AND " }, StringSplitOptions.None))
 			{
-				foreach(string term in terms)
+				int close = term.IndexOf(']');
+				string field = term.Substring(0, close).Trim('[');
+				string value = term.Substring(close + 1).TrimStart('<', '>', '=');
+				string op = term.Substring(close + 1, term.Length - close - 1 - value.Length);
+				kept = kept.FindAll(delegate(OutlookItem item)
 				{
-					int close = term.IndexOf(']');
-					string value = term.Substring(close + 1).TrimStart('<', '>', '=');
-					string op = term.Substring(close + 1, term.Length - close - 1 - value.Length);
-					object v = item.Field(term.Substring(0, close).Trim('['));
+					object v = item.Field(field);
 					int c = ((IComparable)v).CompareTo(v is DateTime ? DateTime.Parse(value, CultureInfo.CurrentCulture) : (object)value);
-					if(!(op.Contains("<") && c < 0 || op.Contains(">") && c > 0 || op.Contains("=") && c == 0))
-						return false;
-				}
-				return true;
-			}));
+					return op.Contains("<") && c < 0 || op.Contains(">") && c > 0 || op.Contains("=") && c == 0;
+				});
+			}
+			return new OutlookItemCollection(kept);
 		}
 
 		public void Dispose()
